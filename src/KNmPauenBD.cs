@@ -53,9 +53,10 @@ namespace KNmPauenBD
 	        private string g_valueB;
 	        #region AppServerSection
 	        /// <summary>
-	        /// Retries once after a reconnect on communication or timeout errors. A failure inside
-	        /// a catch block is not caught by the sibling catches, so a second failure reaches the
-	        /// caller as the raw exception.
+	        /// Retries once after a reconnect on communication errors. A timeout is not retried,
+	        /// because the server may already have applied the delta. A failure inside a catch
+	        /// block is not caught by the sibling catches, so a second failure reaches the caller
+	        /// as the raw exception.
 	        /// </summary>
 	        public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 	        {
@@ -91,19 +92,9 @@ namespace KNmPauenBD
 	                    return lvLista;
 	                }
 	            }
-	            catch (TimeoutException)
+	            catch (TimeoutException error)
 	            {
-	                InicializaServer();
-	                object lvLista = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-	                if (lvLista == null)
-	                {
-	                    return DBNull.Value;
-	                }
-	                else
-	                {
-	                    return lvLista;
-	                }
-	
+	                throw new COMException(error.GetType().FullName + Message);
 	            }
 	            catch (Exception ex)
 	            {
@@ -325,8 +316,8 @@ namespace KNmPauenBD
 	        /// <summary>
 	        /// Rebuilds the channel from the stored address values, then replays the stored login.
 	        /// A login result of 1 is treated as failure and raised with the server's error text. A
-	        /// login that itself hits a communication error returns 0, so no exception is raised
-	        /// here and the retried call runs on that channel.
+	        /// login that itself hits a communication error or timeout also returns 1, and is raised
+	        /// with that error's text.
 	        /// </summary>
 	        private void InicializaServer()
 	        {
@@ -375,13 +366,13 @@ namespace KNmPauenBD
 	            {
 	                p_data_out = 0;
 	                p_txtError = error.Message;
-	                return 0;
+	                return 1;
 	            }
 	            catch (TimeoutException error)
 	            {
 	                p_data_out = 0;
 	                p_txtError =  error.Message;
-	                return 0;
+	                return 1;
 	            }
 	            catch (Exception ex)
 	            {
@@ -563,8 +554,9 @@ namespace KNmPauenBD
 	        }
 						  
 	        /// <summary>
-	        /// Retries once after a reconnect. The input is cast again inside the catch because the
-	        /// try-scoped variables are not visible there.
+	        /// Retries once after a reconnect on communication errors. The input is cast again inside
+	        /// the catch because the try-scoped variables are not visible there. A timeout is not
+	        /// retried, because the server may already have run the statement.
 	        /// </summary>
 	        public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
 	        {
@@ -589,14 +581,9 @@ namespace KNmPauenBD
 	                pDataOUT = vDataOUT;
 	                return vEtRet;
 	            }
-	            catch (TimeoutException)
+	            catch (TimeoutException error)
 	            {
-	                InicializaServer();
-	                object[] vDataIN = (object[])pDataIN;
-	                object[] vDataOUT;
-	                int vEtRet = com.EjecutarSQL(vDataIN, out vDataOUT, out pStError);
-	                pDataOUT = vDataOUT;
-	                return vEtRet;
+	                throw new COMException(error.GetType().FullName + "  " + Message);
 	            }
 	            catch (Exception ex)
 	            {

@@ -201,14 +201,8 @@ namespace KNmPauenBD.Tests
 	            int lvCuenta;
 	            object lvParams = DBNull.Value;
 	            object lvOwner = null;
-	            object lvDataOUT;
-	            string lvError;
 	            Reiniciar();
 	            Assert.Equal("\"Prov\",1,0,\"SELECT\",{\"\"},null", lvServidor.AS_GetRecords("Prov", 1, out lvCuenta, 0, "SELECT", ref lvParams, ref lvOwner));
-	            Reiniciar();
-	            Assert.Equal(DBNull.Value, lvServidor.AS_ApplyUpdates("Prov", new byte[] { 1 }, 0, out lvCuenta, ref lvOwner));
-	            Reiniciar();
-	            Assert.Equal(1, lvServidor.EjecutarSQL(new object[] { "SELECT 1" }, out lvDataOUT, out lvError));
 	        }
 
 	        [Fact]
@@ -229,10 +223,18 @@ namespace KNmPauenBD.Tests
 	            string lvInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 	            KNmPauen lvGeneric = Conectar("ana");
 	            KNmPauen lvFecha = Conectar("ana");
+	            KNmPauen lvUpdates = Conectar("ana");
+	            KNmPauen lvSQL = Conectar("ana");
 	            object lvDataOUT;
+	            string lvError;
+	            int lvCuenta;
+	            object lvOwner = null;
 	            Reiniciar();
 	            Assert.Equal("System.TimeoutException" + lvInactividad, Assert.Throws<COMException>(() => lvGeneric.Generic(DBNull.Value, out lvDataOUT)).Message);
 	            Assert.Equal("System.TimeoutException  " + lvInactividad, Assert.Throws<COMException>(() => lvFecha.BuscarFechaServidor()).Message);
+	            // The server may already have applied the delta or run the statement: no second send.
+	            Assert.Equal("System.TimeoutException" + lvInactividad, Assert.Throws<COMException>(() => lvUpdates.AS_ApplyUpdates("Prov", new byte[] { 1 }, 0, out lvCuenta, ref lvOwner)).Message);
+	            Assert.Equal("System.TimeoutException  " + lvInactividad, Assert.Throws<COMException>(() => lvSQL.EjecutarSQL(new object[] { "INSERT" }, out lvDataOUT, out lvError)).Message);
 	        }
 
 	        [Fact]
