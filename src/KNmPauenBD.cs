@@ -334,8 +334,8 @@ namespace KNmPauenBD
 	        {
 	            g_valueA = valueA;
 	            g_valueB = valueB;
-	            ServiceWrapper<IPauenService> lvVervice = new ServiceWrapper<IPauenService>(valueA, valueB);
-	            com = lvVervice.Channel;
+	            ServiceWrapper<IPauenService> lvService = new ServiceWrapper<IPauenService>(valueA, valueB);
+	            com = lvService.Channel;
 	            
 	        }
 	        #endregion
