@@ -15,7 +15,7 @@ namespace KNmPauenBD
 	    [ComVisibleAttribute(true)]
 	    public interface IKNmPauen
 	    {
-	        void Set_Appserver(string valueA, string valueB);
+	        void Set_Appserver(string pStServidor, string pStPuerto);
 	        int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 			int Generic(object pDataIN, out object pDataOUT);		      
 	        DateTime BuscarFechaServidor();
@@ -49,8 +49,8 @@ namespace KNmPauenBD
 	        private object g_data_in;
 	        private object g_data_out;
 	        private string g_Txterror;
-	        private string g_valueA;
-	        private string g_valueB;
+	        private string g_Servidor;
+	        private string g_Puerto;
 	        #region AppServerSection
 	        /// <summary>
 	        /// Retries once after a reconnect on communication errors. A timeout is not retried,
@@ -321,20 +321,20 @@ namespace KNmPauenBD
 	        /// </summary>
 	        private void InicializaServer()
 	        {
-	            Set_Appserver(g_valueA, g_valueB);
+	            Set_Appserver(g_Servidor, g_Puerto);
 	            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
 	                throw new COMException(g_Txterror);
 	        }
 	
 	        /// <summary>
-	        /// Stores both values for later reconnects. Each call creates a new channel and
+	        /// Stores the server and port for later reconnects. Each call creates a new channel and
 	        /// replaces the current one.
 	        /// </summary>
-	        public void Set_Appserver(string valueA, string valueB)
+	        public void Set_Appserver(string pStServidor, string pStPuerto)
 	        {
-	            g_valueA = valueA;
-	            g_valueB = valueB;
-	            ServiceWrapper<IPauenService> lvService = new ServiceWrapper<IPauenService>(valueA, valueB);
+	            g_Servidor = pStServidor;
+	            g_Puerto = pStPuerto;
+	            ServiceWrapper<IPauenService> lvService = new ServiceWrapper<IPauenService>(pStServidor, pStPuerto);
 	            com = lvService.Channel;
 	            
 	        }
