@@ -507,8 +507,7 @@ namespace KNmPauenBD
 	            try
 	            {
 	                object[] vDataIN = (object[])pDataIN;    
-	                int vRet = com.GenerarRMT(vDataIN);
-	                return vRet;
+	                return com.GenerarRMT(vDataIN);
 	            }
 	            catch (FaultException error)
 	            {
